@@ -13,7 +13,15 @@ namespace Migrations.Workflow.Migrations
     [Migration("20230719104406_removeAccountFromDivision")]
     public class removeAccountFromDivision : Migration
     {
-        
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropColumn(name: "AccountId", table: "Divisions");
+        }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<int>(name: "AccountId", table: "Divisions", nullable: true);
+        }
     }
 
 }
