@@ -74,9 +74,11 @@ namespace DAL.Workflow
             rows.Where((r, i) => (searches[i].FromDate == null || r.RequestDate >= searches[i].FromDate) &&
                 (searches[i].ToDate == null || r.RequestDate <= searches[i].ToDate));
 
-        public int? GetPositionIdFromContextUser() => db.StaffUsers.FirstOrDefault(u => u.UserName == userName)?.PositionId;
+        private StaffUser contextUser => field ??= db.StaffUsers.FirstOrDefault(u => u.UserName == userName);
 
-        public int? GetUnitsIdFromContextUser() => db.StaffUsers.FirstOrDefault(u => u.UserName == userName)?.UnitId;
+        public int? GetPositionIdFromContextUser() => contextUser?.PositionId;
+
+        public int? GetUnitsIdFromContextUser() => contextUser?.UnitId;
 
         public string GetUserNameByReqSts(int requestId, int statusId, byte mode, List<int?> unitsId, List<int?> positions)
         {
