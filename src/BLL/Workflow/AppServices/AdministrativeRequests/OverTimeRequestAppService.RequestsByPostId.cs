@@ -21,7 +21,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
              // Two filters go in OverTimeRequestPosts: one matches posts at the current user's
              // post level with status Success, the other matches the given postId. The repository
              // decides whether they combine on one post row or on any post, so keep both entries.
-             var listOfRequests = await _IOverTimeRequestRepository.GetAllByDto<OverTimeRequestGridDto>(new OverTimeRequestGridDto()
+             return await _IOverTimeRequestRepository.GetAllByDto<OverTimeRequestGridDto>(new OverTimeRequestGridDto()
              {
                 OverTimeRequestPosts=
                 {
@@ -30,7 +30,6 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                 }
              
              }, pagingParam);
-             return listOfRequests;
             
         }
         /// <summary>
@@ -39,7 +38,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
         /// </summary>
         public async Task<PagingResult<OverTimeRequestGridDto>> GetRaeesRequestsByPostId(int postId, PagingParam pagingParam)
         {
-             var listOfRequests = await _IOverTimeRequestRepository.GetAllByDto<OverTimeRequestGridDto>(new OverTimeRequestGridDto()
+             return await _IOverTimeRequestRepository.GetAllByDto<OverTimeRequestGridDto>(new OverTimeRequestGridDto()
              {
                 OverTimeRequestPosts=
                 {
@@ -47,7 +46,6 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                        x=>x.PostId==postId,
                 }
              }, pagingParam);
-             return listOfRequests;
             
         }
     }

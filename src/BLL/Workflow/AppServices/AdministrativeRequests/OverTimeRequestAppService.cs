@@ -65,7 +65,7 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                         positions = new List<int?> { search.EmpPositionId };
                 }
 
-                if ((search.FromDate != null || search.ToDate != null))
+                if (search.FromDate != null || search.ToDate != null)
                 {
                     // Every row gets the same date range, one search entry per row, in row order.
                     var rqstsSearch = result.results.Select(q => new RequestSearchDto
@@ -73,9 +73,8 @@ namespace BLL.Workflow.AppServices.AdministrativeRequests
                         FromDate = search.FromDate,
                         ToDate = search.ToDate
                     }).ToList();
-                    var rqsts1 = result.results.ToList();
 
-                    var filterResult = _IOverTimeRequestRepository.FilterRequestDates<OverTimeRequestGridDto>(rqstsSearch, rqsts1);
+                    var filterResult = _IOverTimeRequestRepository.FilterRequestDates<OverTimeRequestGridDto>(rqstsSearch, result.results.ToList());
 
                     result.results = filterResult.ToList();
                 }
